@@ -65,6 +65,7 @@ public class Player : MonoBehaviour
 
     private void EndGame()
     {
+        gameStarted = false;
         endPanel.SetActive(true);
 
         scoreText.gameObject.SetActive(false);
@@ -93,8 +94,6 @@ public class Player : MonoBehaviour
             scoreText.text = "Moths saved: " + score.ToString() + "/1000";
             timeText.text = "Time left: " + Mathf.CeilToInt(time).ToString() + " seconds";
 
-            // gameStarted is never cleared, so once time reaches zero EndGame runs again on every
-            // later physics step.
             if(time <= 0)
             {
                 EndGame();
