@@ -11,7 +11,7 @@ public class Moth : MonoBehaviour
 
     private void FixedUpdate()
     {
-        Vector3 vector3 = new Vector3();
+        Vector3 direction = new Vector3();
         float distanceMeToPlayer = Vector3.Distance(transform.position, player.transform.position);
         // Measured against the center at the moth's own height, so only horizontal distance
         // counts.
@@ -28,19 +28,19 @@ public class Moth : MonoBehaviour
             // player.
             if (distanceMeToPlayer < 7 && distanceMeToPlayer > 1)
             {
-                vector3.x = player.transform.position.x - transform.position.x;
-                vector3.z = player.transform.position.z - transform.position.z;
+                direction.x = player.transform.position.x - transform.position.x;
+                direction.z = player.transform.position.z - transform.position.z;
             }
             else
             {
-                vector3.x = Random.value - 0.5f;
-                vector3.z = Random.value - 0.5f;
+                direction.x = Random.value - 0.5f;
+                direction.z = Random.value - 0.5f;
             }
 
             // Guards normalized against a zero vector, which random jitter can produce.
-            if (vector3.magnitude != 0)
+            if (direction.magnitude != 0)
             {
-                rigidBody.AddForce(vector3.normalized * Time.fixedDeltaTime * 200);
+                rigidBody.AddForce(direction.normalized * Time.fixedDeltaTime * 200);
             }
 
             // Caps moth speed at 4 units per second, below the player's cap of 6 so the player can

@@ -101,32 +101,32 @@ public class Player : MonoBehaviour
         
 
 
-            Vector3 vector3 = new Vector3();
+            Vector3 direction = new Vector3();
 
             if (Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.W))
             {
-                vector3.z = 1;
+                direction.z = 1;
             }
             // Down is checked after up, so holding both moves backward; right likewise overrides
             // left.
             if (Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.S))
             {
-                vector3.z = -1;
+                direction.z = -1;
             }
             if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A))
             {
-                vector3.x = -1;
+                direction.x = -1;
             }
             if (Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D))
             {
-                vector3.x = 1;
+                direction.x = 1;
             }
 
-            if (vector3.magnitude != 0)
+            if (direction.magnitude != 0)
             {
                 // Diagonals are not normalized, so they push with about 1.41 times the force of
                 // one axis.
-                rigidBody.AddForce(vector3 * Time.fixedDeltaTime * 500);
+                rigidBody.AddForce(direction * Time.fixedDeltaTime * 500);
             }
 
             if (rigidBody.velocity.magnitude > 6)
