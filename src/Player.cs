@@ -41,7 +41,7 @@ public class Player : MonoBehaviour
             // center, e.g. z = 0.05 would land at 3.
             do
             {
-                z = Random.value - 0.5f; ;
+                z = Random.value - 0.5f;
             } while (z > -0.1 && z < 0.1);
             moth.transform.position = new Vector3(x * 60, 0.5f, z * 60);
         }
